@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+
+/// <summary>
+/// Switches the volume between the standard and nightmare profiles.
+/// </summary>
+public class PostProcessingProfilesChanger : MonoBehaviour
+{
+    [SerializeField] private VolumeProfile standardProfile;
+    [SerializeField] private VolumeProfile nightmareProfile;
+    [SerializeField] private Volume postProcessingVolume;
+
+    private int currentProfile = 0;
+
+    public void ChangePostProcessProfile()
+    {
+        // currentProfile decides which profile is applied; the else branch applies the standard
+        // profile without changing it.
+        if (currentProfile == 0)
+        {
+            postProcessingVolume.profile = nightmareProfile;
+            currentProfile = 1;
+        }
+        else
+        {
+            postProcessingVolume.profile = standardProfile;
+        }
+
+        Debug.Log("Изменён профиль пост обработки");
+    }
+}

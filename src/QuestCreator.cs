@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Lets quest description assets be created from the asset menu.
+/// </summary>
+[CreateAssetMenu(fileName = "New Quest", menuName = "Quest")]
+public class QuestCreator : QuestDescription
+{
+}

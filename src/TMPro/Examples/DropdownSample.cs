@@ -1,0 +1,27 @@
+using UnityEngine;
+using TMPro;
+using TMPro.Examples;
+
+
+namespace TMPro.Examples
+{
+    public class DropdownSample : MonoBehaviour
+    {
+        [SerializeField]
+        private TextMeshProUGUI text;
+        [SerializeField]
+        private TMP_Dropdown dropdownWithoutPlaceholder;
+        [SerializeField]
+        private TMP_Dropdown dropdownWithPlaceholder;
+
+        public void OnButtonClick()
+        {
+            // A value of -1 means nothing is chosen in the placeholder dropdown. Only that
+            // dropdown is checked.
+            text.text = dropdownWithPlaceholder.value > -1 ?
+                "Selected values:\n" +
+                dropdownWithoutPlaceholder.value.ToString() + " - " + dropdownWithPlaceholder.value.ToString() :
+                "Error: Please make a selection";
+        }
+    }
+}
