@@ -37,7 +37,7 @@ public class SoundsManager : MonoBehaviour
     /// <summary>
     /// Uses a pooled object tagged "Sounds". Nothing plays if that object has no AudioSource.
     /// </summary>
-    public void PlaySound(float spatialBlend, AudioClip clip, Vector3 soundPos, bool randomPitch)
+    public void PlaySound(float spatialBlend, AudioClip clip, Vector3 soundPos, bool randomPitch = false)
     {
         if (ObjectPooler.Instance.GetFromPool("Sounds", soundPos, Quaternion.identity).TryGetComponent(out AudioSource source))
         {
@@ -66,7 +66,7 @@ public class SoundsManager : MonoBehaviour
         }
     }
 
-    public void PlaySoundWithVolume(float spatialBlend, AudioClip clip, Vector3 soundPos, bool randomPitch, float volume)
+    public void PlaySoundWithVolume(float spatialBlend, AudioClip clip, Vector3 soundPos, bool randomPitch = false, float volume = 1f)
     {
         if(ObjectPooler.Instance.GetFromPool("Sounds", soundPos, Quaternion.identity).TryGetComponent(out AudioSource source))
         {
