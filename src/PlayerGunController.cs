@@ -20,9 +20,8 @@ public class PlayerGunController : MonoBehaviour
 
     private void Update()
     {
-        // Only allowShootCurrently gates firing here; EnableShooting is only set and cleared by
-        // this class, so clearing it does not stop shooting.
-        if (allowShootCurrently && Input.GetKeyDown(KeyCode.Mouse0))
+        // Fires only while shooting is enabled and the cooldown has passed.
+        if (EnableShooting && allowShootCurrently && Input.GetKeyDown(KeyCode.Mouse0))
         {
             Shoot();
             allowShootCurrently = false;

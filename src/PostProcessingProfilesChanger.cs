@@ -14,8 +14,7 @@ public class PostProcessingProfilesChanger : MonoBehaviour
 
     public void ChangePostProcessProfile()
     {
-        // currentProfile decides which profile is applied; the else branch applies the standard
-        // profile without changing it.
+        // currentProfile decides which profile is applied; each call switches to the other one.
         if (currentProfile == 0)
         {
             postProcessingVolume.profile = nightmareProfile;
@@ -24,6 +23,7 @@ public class PostProcessingProfilesChanger : MonoBehaviour
         else
         {
             postProcessingVolume.profile = standardProfile;
+            currentProfile = 0;
         }
 
         Debug.Log("Изменён профиль пост обработки");
