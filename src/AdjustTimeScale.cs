@@ -33,9 +33,9 @@ public class AdjustTimeScale : MonoBehaviour
 
         else if (Input.GetAxis("Mouse ScrollWheel") < 0f)
         {
-            // Scrolling down stops once the scale drops below 0.2, so the lowest value reached is
-            // about 0.1.
-            if (Time.timeScale >= 0.2)
+            // Scrolling down stops once the scale, rounded as shown, drops below 0.2, so the lowest
+            // value reached is about 0.1.
+            if (Math.Round(Time.timeScale, 2) >= 0.2)
             {
                 Time.timeScale -= 0.1f;
             }
