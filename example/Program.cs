@@ -21,8 +21,10 @@ public static class Program
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0 || !Run(words[0], words.Skip(1).ToArray(), string.Join(' ', words.Skip(1))))
-                Console.WriteLine(Usage);
+            bool done;
+            try { done = words.Length > 0 && Run(words[0], words.Skip(1).ToArray(), string.Join(' ', words.Skip(1))); }
+            catch (Exception e) when (e is FormatException or ArgumentException) { done = false; }
+            if (!done) Console.WriteLine(Usage);
         }
         EngineHost.Quit();
     }
@@ -38,10 +40,7 @@ public static class Program
             case "press" when args.Length > 0:
                 bool timed = float.TryParse(args[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds);
                 var keys = args.Take(timed ? args.Length - 1 : args.Length).Select(Enum.Parse<KeyCode>).ToArray();
-                EngineHost.Hold(keys);
-                if (timed) EngineHost.Run(seconds); else EngineHost.Frame();
-                EngineHost.Hold();
-                EngineHost.Frame();
+                EngineHost.Press(seconds, keys);
                 return true;
             case "scroll" when args.Length == 1:
                 EngineHost.SetAxis("Mouse ScrollWheel", Number(0));

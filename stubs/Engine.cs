@@ -200,6 +200,15 @@ namespace UnityEngine
         }
 
         public static void Hold(params KeyCode[] keys) => Input.held = new HashSet<KeyCode>(keys);
+
+        /// <summary>Holds the keys for that long, one frame when 0, then lets go for a frame.</summary>
+        public static void Press(float seconds, params KeyCode[] keys)
+        {
+            Hold(keys);
+            if (seconds > 0) Run(seconds); else Frame();
+            Hold();
+            Frame();
+        }
         public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
 
         /// <summary>Clicks the active Button of that name, or else the GUILayout button with that label in the next frame.</summary>
