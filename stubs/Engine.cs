@@ -279,7 +279,7 @@ namespace UnityEngine
                     if (!(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.GetValue(component) != null) continue;
                     if (t.IsArray) field.SetValue(component, Array.CreateInstance(t.GetElementType(), 0));
                     else if (t == typeof(string)) field.SetValue(component, "");
-                    else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute)) && !typeof(Object).IsAssignableFrom(t))
+                    else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute)))
                         field.SetValue(component, Activator.CreateInstance(t));
                 }
         }
