@@ -120,11 +120,9 @@ namespace UnityEngine
     {
         public float volume = 1f, pitch = 1f, spatialBlend;
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
         public void Play() => PlayOneShot(clip);
         public void PlayOneShot(AudioClip shot)
         {
-            isPlaying = true;
             string line = $"sound {shot?.name} volume {volume:0.###} pitch {pitch:0.###}";
             EngineHost.Played.Add(line);
             Console.WriteLine(line);
