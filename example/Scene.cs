@@ -193,8 +193,9 @@ public static class Scene
 
     private static void Set(object target, string field, object value)
     {
-        var type = target.GetType();
-        while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) type = type.BaseType;
-        type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        FieldInfo info = null;
+        for (var type = target.GetType(); info == null; type = type.BaseType)
+            info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        info.SetValue(target, value);
     }
 }

@@ -200,6 +200,7 @@ namespace UnityEngine
         }
 
         public static void Hold(params KeyCode[] keys) => Input.held = new HashSet<KeyCode>(keys);
+        public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
 
         /// <summary>Holds the keys for that long, one frame when 0, then lets go for a frame.</summary>
         public static void Press(float seconds, params KeyCode[] keys)
@@ -209,7 +210,6 @@ namespace UnityEngine
             Hold();
             Frame();
         }
-        public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
 
         /// <summary>Clicks the active Button of that name, or else the GUILayout button with that label in the next frame.</summary>
         public static void Click(string label)
