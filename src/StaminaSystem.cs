@@ -75,7 +75,7 @@ public class StaminaSystem : MonoBehaviour
                 SoundsManager.Instance.PlaySound(0, breathingSound, Vector3.zero, true);
             }
         }
-        else if (!isRunning && currentStamina < maxStamina)
+        else if (!isRunning)
         {
             currentStamina += regenRate * Time.deltaTime;
             currentStamina = Mathf.Min(maxStamina, currentStamina);

@@ -76,8 +76,19 @@ public class PlayerTests : SceneTest
         stamina.ResetAdrenaline();
         EngineHost.Press(1f, KeyCode.W, KeyCode.LeftShift);
         Assert.InRange(Find<Image>("Stamina Bar").fillAmount, 0.69f, 0.71f);
+
+        // Stamina given back in full, or by adrenaline, lets the exhausted player run again.
+        EngineHost.Press(4.8f, KeyCode.W, KeyCode.LeftShift);
+        Assert.False(InputManager._instance.AllowRun);
         stamina.AddStamina(5f);
         Assert.Equal(1f, Find<Image>("Stamina Bar").fillAmount);
+        EngineHost.Frame();
+        Assert.True(InputManager._instance.AllowRun);
+        EngineHost.Press(6.8f, KeyCode.W, KeyCode.LeftShift);
+        Assert.False(InputManager._instance.AllowRun);
+        stamina.StartAdrenaline();
+        EngineHost.Frame();
+        Assert.True(InputManager._instance.AllowRun);
     }
 
     [Fact]
