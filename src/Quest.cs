@@ -68,6 +68,9 @@ public class Quest : MonoBehaviour
     {
         IsCompleted = false;
         IsActive = false;
+        // Listens again for the conversation, which giving or completing the quest stopped.
+        ConversationPanel.OnDisplayConverstationEnded -= HandleConversationEnded;
+        ConversationPanel.OnDisplayConverstationEnded += HandleConversationEnded;
     }
 
     private void OnEnable()

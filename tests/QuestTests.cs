@@ -54,6 +54,11 @@ public class QuestTests : SceneTest
         EngineHost.Run(15f);
         QuestionsTextEventBus.OnQuestUpdated -= Count;
         Assert.Equal(0, given);
+
+        // After a reset the conversation hands the quest out again.
+        quest.ResetComplete();
+        quest.RequestToGiveQuest();
+        RunUntil(() => quest.IsActive, 15f);
     }
 
     [Fact]
