@@ -47,7 +47,8 @@ public class ScreamersImageHandler : MonoBehaviour
         screamerAnimator.SetTrigger("Dying");
         backgroundAnimator.SetTrigger("Dying");
 
-        // Each request schedules its own hide; an earlier scheduled hide is not cancelled.
+        // Each request replaces an earlier scheduled hide with its own.
+        CancelInvoke("DestroyScreamer");
         Invoke("DestroyScreamer", destroyDelay);
     }
 

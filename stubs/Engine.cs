@@ -107,7 +107,8 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public void Invoke(string methodName, float time) => EngineHost.Schedule(this, time, () => EngineHost.Send(this, methodName));
+        public void Invoke(string methodName, float time) => EngineHost.Schedule(this, time, () => EngineHost.Send(this, methodName), methodName);
+        public void CancelInvoke(string methodName) => EngineHost.Cancel(this, methodName);
         public void StartCoroutine(IEnumerator routine) => EngineHost.Resume(this, routine);
     }
 
@@ -159,7 +160,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new();
         internal static readonly List<Object> toDestroy = new();
-        private static readonly List<(MonoBehaviour owner, float due, int frame, Action action)> waits = new();
+        private static readonly List<(MonoBehaviour owner, float due, int frame, Action action, string name)> waits = new();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new();
         private static HashSet<(Collider, Collider)> overlaps = new();
         private static int frame;
@@ -284,7 +285,8 @@ namespace UnityEngine
                 }
         }
 
-        internal static void Schedule(MonoBehaviour owner, float delay, Action action) => waits.Add((owner, Time.time + delay, frame, action));
+        internal static void Schedule(MonoBehaviour owner, float delay, Action action, string name = null) => waits.Add((owner, Time.time + delay, frame, action, name));
+        internal static void Cancel(MonoBehaviour owner, string name) => waits.RemoveAll(wait => wait.owner == owner && wait.name == name);
 
         // Runs a coroutine up to its next yield: null waits a frame, WaitForSeconds waits in scaled time.
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
