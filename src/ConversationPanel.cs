@@ -14,7 +14,7 @@ public class ConversationPanel : MonoBehaviour
 
     private static ConversationPanel instance;
 
-    public static event Action<ConversationInstance> OnDisplayConverstationEnded;
+    public static event Action<ConversationInstance> OnDisplayConversationEnded;
 
     private void Awake()
     {
@@ -37,6 +37,6 @@ public class ConversationPanel : MonoBehaviour
             yield return new WaitForSeconds(lineHoldTime);
         }
         panel.SetActive(false);
-        OnDisplayConverstationEnded?.Invoke(conversation);
+        OnDisplayConversationEnded?.Invoke(conversation);
     }
 }

@@ -69,8 +69,8 @@ public class Quest : MonoBehaviour
         IsCompleted = false;
         IsActive = false;
         // Listens again for the conversation, which giving or completing the quest stopped.
-        ConversationPanel.OnDisplayConverstationEnded -= HandleConversationEnded;
-        ConversationPanel.OnDisplayConverstationEnded += HandleConversationEnded;
+        ConversationPanel.OnDisplayConversationEnded -= HandleConversationEnded;
+        ConversationPanel.OnDisplayConversationEnded += HandleConversationEnded;
     }
 
     private void OnEnable()
@@ -78,14 +78,14 @@ public class Quest : MonoBehaviour
         // Completion listens to the target's interaction, so using the target starts completion.
         targetObject.OnInteract.AddListener(CompleteQuest);
         if (MyConversation != null)
-            ConversationPanel.OnDisplayConverstationEnded += HandleConversationEnded;
+            ConversationPanel.OnDisplayConversationEnded += HandleConversationEnded;
     }
 
     private void OnDisable()
     {
         targetObject.OnInteract.RemoveListener(CompleteQuest);
         if (MyConversation != null)
-            ConversationPanel.OnDisplayConverstationEnded -= HandleConversationEnded;
+            ConversationPanel.OnDisplayConversationEnded -= HandleConversationEnded;
     }
 
     private void HandleConversationEnded(ConversationInstance conversation)
@@ -93,7 +93,7 @@ public class Quest : MonoBehaviour
         if (conversation != null && MyConversation != null && conversation.ID == MyConversation.ID)
         {
             // Unsubscribes so a replay of the same conversation does not hand the quest out again.
-            ConversationPanel.OnDisplayConverstationEnded -= HandleConversationEnded;
+            ConversationPanel.OnDisplayConversationEnded -= HandleConversationEnded;
             GiveQuest();
         }
     }
@@ -130,7 +130,7 @@ public class Quest : MonoBehaviour
             targetObject.IsInteracting = false;
         }
 
-        ConversationPanel.OnDisplayConverstationEnded -= HandleConversationEnded;
+        ConversationPanel.OnDisplayConversationEnded -= HandleConversationEnded;
 
         if (teleportPlayer)
         {
