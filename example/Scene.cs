@@ -108,7 +108,7 @@ public static class Scene
         var door = Add<QuestInteractable>(Box("Door", root, new Vector3(2, 1.6f, 2), new Vector3(1, 2, 1)));
         var quest1 = Add<Quest>(Obj("Quest 1", root), ("player", player.transform), ("targetObject", door), ("toggleDayTime", true),
             ("teleportPlayer", true), ("giveItem", true), ("itemGiveIndex", 1), ("playerTeleportPoint", new Vector3(0, 1, 25)),
-            ("cameraLookRotation", Quaternion.Euler(0, 90, 0)), ("transitionDuration", QuestTransitionDurablies.Middle),
+            ("cameraLookRotation", Quaternion.Euler(0, 90, 0)), ("transitionDuration", QuestTransitionDuration.Middle),
             ("transitionAnimator", Obj("Transition", root).AddComponent<Animator>()), ("objectsToActivate", new[] { nightLights }),
             ("objectsToDeactivate", new[] { daySun }), ("cameraLookRequestHandler", look), ("diary", diary), ("openDiaryRecord", new Vector2Int(1, 0)));
         quest1.QuestionText = "Check the door";

@@ -23,7 +23,7 @@ public class Quest : MonoBehaviour
     [SerializeField] private float giveQuestDelay;
     [SerializeField] private Vector3 playerTeleportPoint;
     [SerializeField] private Quaternion cameraLookRotation;
-    [SerializeField] private QuestTransitionDurablies transitionDuration;
+    [SerializeField] private QuestTransitionDuration transitionDuration;
     [SerializeField] private Animator transitionAnimator;
     [SerializeField] private GameObject[] objectsToActivate;
     [SerializeField] private GameObject[] objectsToDeactivate;
