@@ -23,7 +23,7 @@ public class AdjustTimeScale : MonoBehaviour
                 Time.timeScale += 0.1f;
             }
             // Keeps the physics step in proportion: at scale 0.5 it becomes 0.01 s.
-            Time.fixedDeltaTime = (0.02f) * Time.timeScale;
+            Time.fixedDeltaTime = 0.02f * Time.timeScale;
             if (textMesh != null)
             {
                 textMesh.text = "Time Scale : " + Math.Round(Time.timeScale, 2);
@@ -39,7 +39,7 @@ public class AdjustTimeScale : MonoBehaviour
             {
                 Time.timeScale -= 0.1f;
             }
-            Time.fixedDeltaTime = (0.02f) * Time.timeScale;
+            Time.fixedDeltaTime = 0.02f * Time.timeScale;
             if (textMesh != null)
             {
                 textMesh.text = "Time Scale : " + Math.Round(Time.timeScale, 2);
@@ -51,6 +51,6 @@ public class AdjustTimeScale : MonoBehaviour
     {
         // Restores normal speed on quit, since the scale set here otherwise stays in effect.
         Time.timeScale = 1f;
-        Time.fixedDeltaTime = (0.02f) * Time.timeScale;
+        Time.fixedDeltaTime = 0.02f * Time.timeScale;
     }
 }

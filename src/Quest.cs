@@ -107,8 +107,7 @@ public class Quest : MonoBehaviour
 
         // Enum value is the wait in seconds, plus one; the same name is sent as the animator
         // trigger, so enum names must match trigger names.
-        int delayTime = (int)transitionDuration;
-        StartCoroutine(CompleteQuestWithDelayCoroutine(delayTime + 1));
+        StartCoroutine(CompleteQuestWithDelayCoroutine((int)transitionDuration + 1));
     }
 
     private void ProcessQuestCompletion()

@@ -45,8 +45,7 @@ public class SimpleGlobalDebug : MonoBehaviour
 
     void HandleLog(string logString, string stackTrace, LogType type)
     {
-        string coloredLog = GetColoredLog(logString, type);
-        logs.Add(coloredLog);
+        logs.Add(GetColoredLog(logString, type));
 
         // Keeps only the 30 newest entries.
         if (logs.Count > 30)
